@@ -1,0 +1,46 @@
+using UnityEngine;
+
+namespace VelvaLin.TabSystem
+{
+    public abstract class TabInteractive : MonoBehaviour
+    {
+        public TabView OldTabView { get; private set; }
+        public TabView TabView { get; private set; }
+        private bool isInitialized;
+
+        internal void InitIfNot()
+        {
+            if (!isInitialized)
+            {
+                isInitialized = true;
+                ExecuteInit();
+            }
+        }
+
+        protected virtual void ExecuteInit() { }
+
+        internal void SetTabView(TabView tabView)
+        {
+            OldTabView = TabView;
+            TabView = tabView;
+            OnTabViewChanged();
+        }
+
+        protected virtual void OnTabViewChanged() { }
+        
+        protected void SetCurrentTabIndex(int tabIndex, bool notifyAllUpdateAccordingTabView)
+        {
+            TabView.SetCurrentTabIndex(tabIndex, notifyAllUpdateAccordingTabView);
+        }
+
+        protected void SetCurrentSmoothTabIndex(float smoothTabIndex, bool notifyAllUpdateAccordingTabView)
+        {
+            TabView.SetCurrentSmoothTabIndex(smoothTabIndex, notifyAllUpdateAccordingTabView);
+        }
+
+        protected void NotifyTabViewTransition()
+        {
+            TabView.NotifyTabViewTransition();
+        }
+    }
+}
