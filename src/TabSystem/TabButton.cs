@@ -60,7 +60,7 @@ namespace VelvaLin.TabSystem
 
         private void InternalButton_OnClick()
         {
-            TabView.SetCurrentTabIndex(TabIndex);
+            TabView.OpenTab(TabIndex);
         }
         protected TabView OldTabView { get; private set; }
         protected int OldTabIndex { get; private set; }

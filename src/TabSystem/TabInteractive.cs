@@ -27,6 +27,13 @@ namespace VelvaLin.TabSystem
         }
 
         protected virtual void OnTabViewChanged() { }
+
+        internal void NotifyForClosedIndex(int closedTabIndex, int tabIndex)
+        {
+            OnClosedIndex(closedTabIndex, tabIndex);
+        }
+
+        protected virtual void OnClosedIndex(int closedTabIndex, int tabIndex) { }
         
         protected void SetCurrentTabIndex(int tabIndex, bool notifyAllUpdateAccordingTabView)
         {

@@ -28,6 +28,20 @@ namespace VelvaLin.TabSystem
 
         protected virtual void OnTabViewChanged() { }
 
+        internal void SetSmoothTabIndex(float smoothTabIndex, bool notifyAllUpdateAccordingTabView)
+        {
+            OnSmoothTabIndexChanged(smoothTabIndex, notifyAllUpdateAccordingTabView);
+        }
+
+        protected virtual void OnSmoothTabIndexChanged(float smoothTabIndex, bool notifyAllUpdateAccordingTabView) { }
+
+        internal void NotifyForClosedIndex(float closedSmoothTabIndex, float smoothTabIndex)
+        {
+            OnClosedIndex(closedSmoothTabIndex, smoothTabIndex);
+        }
+
+        protected virtual void OnClosedIndex(float closedSmoothTabIndex, float smoothTabIndex) { }
+
         public virtual void OnTabViewAddTab(TabData tabData, int index) { }
         public virtual void OnTabViewRemoveTab(TabData tabData, int index) { }
         public abstract void OnTabViewTransition();

@@ -1,13 +1,9 @@
-using System;
-using UnityEngine;
-
 namespace VelvaLin.TabSystem
 {
-    [Serializable]
-    public class FirstAction
+    public enum FirstAction
     {
-        public string openTab = "";
-
-        [NonSerialized] internal bool isPerformed = false;
+        OpenTab,
+        SmoothToTab,
+        SnapToTab
     }
 }

@@ -27,7 +27,7 @@ namespace VelvaLin.TabSystem
             }
         }
 
-        public bool IsBlockInteractive { get; protected set; }
+        public bool IsBlockInteractive { get; protected internal set; }
 
         public TabInteractive TabInteractive
         {
@@ -203,7 +203,7 @@ namespace VelvaLin.TabSystem
         {
             if (tabInteractive != null)
             {
-                tabInteractive.InitComponent();
+                tabInteractive.InitIfNot();
                 SetTabViewForTabInteractive(tabInteractive);
             }
         }
@@ -212,7 +212,7 @@ namespace VelvaLin.TabSystem
         {
             if (tabMotor != null)
             {
-                tabMotor.InitComponent();
+                tabMotor.InitIfNot();
                 SetTabViewForTabMotor(tabMotor);
             }
         }
@@ -364,7 +364,7 @@ namespace VelvaLin.TabSystem
 
         private TabData InternalOpenTabById(string tabId, bool immediate, bool blockInteractive)
         {
-            var tabData = listTabData.Find(d => d != null && string.CompareOrdinal(tabId, d.id) == 0);
+            var tabData = listTabData.Find(d => d != null && string.CompareOrdinal(tabId, d.Id) == 0);
             if (tabData != null)
             {
                 var num = listTabData.IndexOf(tabData);
@@ -583,7 +583,7 @@ namespace VelvaLin.TabSystem
         {
             TabInteractive = tabInteractive;
             if (tabInteractive != null)
-                tabInteractive.InitComponent();
+                tabInteractive.InitIfNot();
             InitIfNot();
         }
 

@@ -1,0 +1,8 @@
+namespace VelvaLin.TabSystem
+{
+    public enum TabViewTransitionType
+    {
+        Slide,
+        Smooth
+    }
+}
