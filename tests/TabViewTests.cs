@@ -151,5 +151,40 @@ namespace VelvaLin.TabSystem.Tests
             Assert.Contains("Please assign button", error.ToString());
             Assert.False(tabButton.enabled);
         }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OpenTabByPath_OpensOneLevelAtATime(bool immediate)
+        {
+            var weapons = new Tabs("armor", "weapons").Activate();
+            var shop = new Tabs("home");
+            shop.Add("shop", weapons.View);
+            shop.Activate();
+            shop.View.TransitionDuration = 0.5f;
+            weapons.View.TransitionDuration = 0.5f;
+
+            if (immediate)
+                shop.View.OpenTabImmediate("shop/weapons");
+            else
+                shop.View.OpenTab("shop/weapons");
+            EngineLoop.RunFrame(0.5f);
+
+            Assert.Equal(new[] { 1 }, shop.Shown);
+            Assert.Equal(new[] { 1 }, weapons.Shown);
+        }
+
+        [Theory]
+        [InlineData("nowhere/weapons")]
+        [InlineData("")]
+        public void OpenTabByPath_StopsQuietlyWhereThePathLeadsNowhere(string tabPath)
+        {
+            var tabs = new Tabs("a", "b").Activate();
+
+            tabs.View.OpenTabImmediate(tabPath);
+
+            Assert.Equal(0, tabs.View.CurrentTabIndex);
+            Assert.Equal(new[] { 0 }, tabs.Shown);
+        }
     }
 }

@@ -378,7 +378,15 @@ namespace VelvaLin.TabSystem
 
         private void InternalOpenTabByPath(string tabPath, bool immediate, bool blockInteractive)
         {
-            _ = GetListIdFromTabPath(tabPath);
+            var listId = GetListIdFromTabPath(tabPath);
+            var tabView = this;
+            var i = 0;
+            while (listId != null && tabView != null && i < listId.Length)
+            {
+                var tabData = tabView.InternalOpenTabById(listId[i], immediate, blockInteractive);
+                tabView = tabData != null ? tabData.ChildTabView : null;
+                ++i;
+            }
         }
 
         public void OpenTabImmediate(string tabPath)
