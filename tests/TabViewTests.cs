@@ -186,5 +186,37 @@ namespace VelvaLin.TabSystem.Tests
             Assert.Equal(0, tabs.View.CurrentTabIndex);
             Assert.Equal(new[] { 0 }, tabs.Shown);
         }
+
+        [Fact]
+        public void Transition_ReachesEachButtonContentAndMotorOnce_AlsoAfterASettingsChange()
+        {
+            var tabs = new Tabs("a", "b").Activate();
+            var motor = tabs.AddMotor();
+            var button = tabs.Buttons[1].GetComponent<TestButton>();
+            var content = tabs.Contents[1].GetComponent<TestContent>();
+            button.Transitions = content.Transitions = 0;
+
+            tabs.View.OpenTabImmediate(1);
+            tabs.View.TransitionDuration = 0.5f;
+            tabs.View.OpenTabImmediate(0);
+
+            Assert.Equal(new[] { 2, 2, 2 }, new[] { button.Transitions, content.Transitions, motor.Transitions });
+        }
+
+        [Fact]
+        public void Motor_HearsAddedAndRemovedTabs_UntilItIsRemoved()
+        {
+            var tabs = new Tabs("a", "b").Activate();
+            var motor = tabs.AddMotor();
+
+            tabs.Add("c");
+            tabs.View.RemoveTab(0);
+            tabs.View.RemoveTabMotor(motor);
+            tabs.Add("d");
+            tabs.View.OpenTabImmediate(1);
+
+            Assert.Equal(new[] { "add c at 2", "remove a at 0" }, motor.Heard);
+            Assert.Equal(0, motor.Transitions);
+        }
     }
 }

@@ -511,6 +511,33 @@ namespace VelvaLin.TabSystem
         {
             if (onTransition != null)
                 onTransition();
+            var i = 0;
+            var count = TabCount;
+            while (i < count)
+            {
+                var tabData = listTabData[i];
+                if (tabData != null && tabData.TabButton != null)
+                    tabData.TabButton.OnTabViewTransition();
+                if (tabData != null && tabData.TabContent != null)
+                    tabData.TabContent.OnTabViewTransition();
+                ++i;
+            }
+            NotifyTabMotors(tabMotor => tabMotor.OnTabViewTransition());
+        }
+
+        private void NotifyTabMotors(Action<TabMotor> notify)
+        {
+            if (listTabMotor != null)
+            {
+                var i = 0;
+                var count = listTabMotor.Count;
+                while (i < count)
+                {
+                    if (listTabMotor[i] != null)
+                        notify(listTabMotor[i]);
+                    ++i;
+                }
+            }
         }
 
         public void AddTab(string id, GameObject button, GameObject content, TabView childTab)
@@ -538,6 +565,7 @@ namespace VelvaLin.TabSystem
         {
             if (onAddTab != null)
                 onAddTab(tabData, tabIndex);
+            NotifyTabMotors(tabMotor => tabMotor.OnTabViewAddTab(tabData, tabIndex));
         }
 
         public void RemoveTab(int tabIndex)
@@ -565,6 +593,7 @@ namespace VelvaLin.TabSystem
         {
             if (onRemoveTab != null)
                 onRemoveTab(tabData, tabIndex);
+            NotifyTabMotors(tabMotor => tabMotor.OnTabViewRemoveTab(tabData, tabIndex));
         }
 
         public void AddTabMotor(TabMotor tabMotor)
