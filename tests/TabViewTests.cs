@@ -215,8 +215,52 @@ namespace VelvaLin.TabSystem.Tests
             tabs.Add("d");
             tabs.View.OpenTabImmediate(1);
 
+            Assert.True(motor.Initialized);
             Assert.Equal(new[] { "add c at 2", "remove a at 0" }, motor.Heard);
             Assert.Equal(0, motor.Transitions);
+        }
+
+        [Fact]
+        public void TabAddedAfterActivation_OpensFromItsButton()
+        {
+            var tabs = new Tabs("a", "b").Activate();
+
+            tabs.Add("c");
+            tabs.Click(2);
+
+            Assert.Equal(2, tabs.View.CurrentTabIndex);
+        }
+
+        [Fact]
+        public void AfterRemoveTab_EachRemainingButtonOpensItsOwnTab()
+        {
+            var tabs = new Tabs("a", "b", "c", "d").Activate();
+
+            tabs.View.RemoveTab(0);
+
+            for (var i = 1; i < 4; ++i)
+            {
+                tabs.Click(i);
+                Assert.Equal(i - 1, tabs.View.CurrentTabIndex);
+            }
+        }
+
+        [Fact]
+        public void AfterRemovingTheOpenLastTab_AnotherTabOpens()
+        {
+            var tabs = new Tabs("a", "b", "c").Activate();
+            tabs.View.OpenTabImmediate(2);
+
+            tabs.View.RemoveTab(2);
+            tabs.Click(0);
+
+            Assert.True(tabs.Contents[0].activeSelf);
+
+            tabs.View.RemoveAllTab();
+            tabs.Add("d");
+            tabs.View.OpenTabImmediate(0);
+
+            Assert.True(tabs.Contents[3].activeSelf);
         }
     }
 }

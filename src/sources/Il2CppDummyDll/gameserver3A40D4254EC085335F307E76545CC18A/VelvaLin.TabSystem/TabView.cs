@@ -545,6 +545,7 @@ namespace VelvaLin.TabSystem
             InitIfNot();
             var tabData = new TabData(id, button, content, childTab);
             listTabData.Add(tabData);
+            tabData.Initialize();
             tabData.SetTabView(this, ignoreTimeScale);
             var tabIndex = listTabData.IndexOf(tabData);
             tabData.SetTabIndex(tabIndex);
@@ -574,6 +575,10 @@ namespace VelvaLin.TabSystem
             tabIndex = Mathf.Clamp(tabIndex, 0, TabCount - 1);
             var tabData = listTabData[tabIndex];
             listTabData.RemoveAt(tabIndex);
+            var lastTabIndex = Mathf.Max(TabCount - 1, 0);
+            CurrentTabIndex = Mathf.Min(CurrentTabIndex, lastTabIndex);
+            PreTabIndex = Mathf.Min(PreTabIndex, lastTabIndex);
+            SetTabViewForAllModule();
             NotifyRemoveTab(tabData, tabIndex);
         }
 
@@ -600,7 +605,7 @@ namespace VelvaLin.TabSystem
         {
             InitIfNot();
             listTabMotor.Add(tabMotor);
-            tabMotor.SetTabView(this);
+            InitTabMotor(tabMotor);
         }
 
         public void RemoveTabMotor(int index)
