@@ -122,13 +122,13 @@ namespace VelvaLin.TabSystem
 
         protected virtual void Awake()
         {
-            int num = 0;
-            while (num < listTabData.Count && listTabData[num] == null)
-                ++num;
-            CurrentTabIndex = num;
-            PreTabIndex = num;
-            CurrentSmoothTabIndex = (float)num;
-            PreSmoothTabIndex = (float)num;
+            var firstTabIndex = 0;
+            while (firstTabIndex < listTabData.Count && listTabData[firstTabIndex] == null)
+                ++firstTabIndex;
+            CurrentTabIndex = firstTabIndex;
+            PreTabIndex = firstTabIndex;
+            CurrentSmoothTabIndex = firstTabIndex;
+            PreSmoothTabIndex = firstTabIndex;
             IsInitialized = false;
         }
 
@@ -181,8 +181,8 @@ namespace VelvaLin.TabSystem
                 if (listTabMotor != null)
                 {
                     var j = 0;
-                    var count2 = listTabMotor.Count;
-                    while (j < count2)
+                    var tabMotorCount = listTabMotor.Count;
+                    while (j < tabMotorCount)
                     {
                         InitTabMotor(listTabMotor[j]);
                         ++j;
@@ -234,8 +234,8 @@ namespace VelvaLin.TabSystem
             if (listTabMotor != null)
             {
                 var j = 0;
-                var count2 = listTabMotor.Count;
-                while (j < count2)
+                var tabMotorCount = listTabMotor.Count;
+                while (j < tabMotorCount)
                 {
                     SetTabViewForTabMotor(listTabMotor[j]);
                     ++j;
@@ -255,7 +255,7 @@ namespace VelvaLin.TabSystem
         private void SetTabViewForTabInteractive(TabInteractive tabInteractive)
         {
             if (tabInteractive != null)
-                TabInteractive.SetTabView(this);
+                tabInteractive.SetTabView(this);
         }
 
         private void SetTabViewForTabMotor(TabMotor tabMotor)
@@ -284,24 +284,24 @@ namespace VelvaLin.TabSystem
 
         private void InternalOpenTabImmediate(int tabIndex)
         {
-            var num = Mathf.Clamp(tabIndex, 0, TabCount - 1);
-            SetCurrentTabIndex(num, false);
-            SetCurrentSmoothTabIndex(num, false);
+            var clampedTabIndex = Mathf.Clamp(tabIndex, 0, TabCount - 1);
+            SetCurrentTabIndex(clampedTabIndex, false);
+            SetCurrentSmoothTabIndex(clampedTabIndex, false);
             var preTabIndex = PreTabIndex;
             var preSmoothTabIndex = PreSmoothTabIndex;
-            PreTabIndex = num;
-            PreSmoothTabIndex = num;
-            var tabData = listTabData[preTabIndex];
+            PreTabIndex = clampedTabIndex;
+            PreSmoothTabIndex = clampedTabIndex;
+            var preTabData = listTabData[preTabIndex];
+            if (preTabData != null)
+                preTabData.SetActiveContentFalse();
+            var tabData = listTabData[clampedTabIndex];
             if (tabData != null)
-                tabData.SetActiveContentFalse();
-            var tabData2 = listTabData[num];
-            if (tabData2 != null)
             {
-                tabData2.SetActiveContentFalse();
-                tabData2.SetActiveContentTrue();
+                tabData.SetActiveContentFalse();
+                tabData.SetActiveContentTrue();
             }
             if (TabInteractive != null)
-                TabInteractive.NotifyForClosedIndex(preTabIndex, num);
+                TabInteractive.NotifyForClosedIndex(preTabIndex, clampedTabIndex);
             if (listTabMotor != null)
             {
                 var i = 0;
@@ -309,7 +309,7 @@ namespace VelvaLin.TabSystem
                 while (i < count)
                 {
                     if (listTabMotor[i] != null)
-                        listTabMotor[i].NotifyForClosedIndex(preSmoothTabIndex, num);
+                        listTabMotor[i].NotifyForClosedIndex(preSmoothTabIndex, clampedTabIndex);
                     ++i;
                 }
             }
@@ -318,11 +318,11 @@ namespace VelvaLin.TabSystem
 
         private void InternalOpenTab(int tabIndex, bool blockInteractive, float duration)
         {
-            var num = Mathf.Clamp(tabIndex, 0, TabCount - 1);
-            SetCurrentTabIndex(num, false);
+            var clampedTabIndex = Mathf.Clamp(tabIndex, 0, TabCount - 1);
+            SetCurrentTabIndex(clampedTabIndex, false);
             if (duration < 0f)
-                duration = CalculateTransitionDuration(num);
-            DoSmoothTabIndex(num, blockInteractive, duration);
+                duration = CalculateTransitionDuration(clampedTabIndex);
+            DoSmoothTabIndex(clampedTabIndex, blockInteractive, duration);
         }
 
         public void OpenTabImmediate(int tabIndex)
@@ -367,11 +367,11 @@ namespace VelvaLin.TabSystem
             var tabData = listTabData.Find(d => d != null && string.CompareOrdinal(tabId, d.Id) == 0);
             if (tabData != null)
             {
-                var num = listTabData.IndexOf(tabData);
+                var tabIndex = listTabData.IndexOf(tabData);
                 if (immediate)
-                    InternalOpenTabImmediate(num);
+                    InternalOpenTabImmediate(tabIndex);
                 else
-                    InternalOpenTab(num, blockInteractive, -1f);
+                    InternalOpenTab(tabIndex, blockInteractive, -1f);
             }
             return tabData;
         }
@@ -409,8 +409,7 @@ namespace VelvaLin.TabSystem
 
         private float CalculateTransitionDuration(float endSmoothTabIndex)
         {
-            var smoothTabIndex = CurrentSmoothTabIndex;
-            var distance = Mathf.Abs(endSmoothTabIndex - smoothTabIndex);
+            var distance = Mathf.Abs(endSmoothTabIndex - CurrentSmoothTabIndex);
             if (transitionSpeed > 0f)
                 return distance / transitionSpeed;
             return transitionDuration;
@@ -463,23 +462,23 @@ namespace VelvaLin.TabSystem
         {
             if (CurrentTabIndex == tabIndex)
                 return false;
-            var currentTabIndex = CurrentTabIndex;
+            var preTabIndex = CurrentTabIndex;
             CurrentTabIndex = tabIndex;
             if (notifyAllUpdateAccordingTabView)
             {
-                var tabData = listTabData[currentTabIndex];
-                if (tabData != null)
-                    tabData.SetActiveContentFalse();
+                var preTabData = listTabData[preTabIndex];
+                if (preTabData != null)
+                    preTabData.SetActiveContentFalse();
             }
-            var tabData2 = listTabData[CurrentTabIndex];
-            if (tabData2 != null)
+            var tabData = listTabData[CurrentTabIndex];
+            if (tabData != null)
             {
-                tabData2.SetTabIndex(CurrentTabIndex);
+                tabData.SetTabIndex(CurrentTabIndex);
                 if (notifyAllUpdateAccordingTabView)
-                    tabData2.SetActiveContentTrue();
+                    tabData.SetActiveContentTrue();
             }
             if (TabInteractive != null && notifyAllUpdateAccordingTabView)
-                TabInteractive.NotifyForClosedIndex(currentTabIndex, CurrentTabIndex);
+                TabInteractive.NotifyForClosedIndex(preTabIndex, CurrentTabIndex);
             return true;
         }
 
@@ -487,7 +486,7 @@ namespace VelvaLin.TabSystem
         {
             if (CurrentSmoothTabIndex == smoothTabIndex)
                 return false;
-            var currentSmoothTabIndex = CurrentSmoothTabIndex;
+            var preSmoothTabIndex = CurrentSmoothTabIndex;
             CurrentSmoothTabIndex = smoothTabIndex;
             if (listTabMotor != null)
             {
@@ -499,7 +498,7 @@ namespace VelvaLin.TabSystem
                     {
                         listTabMotor[i].SetSmoothTabIndex(CurrentSmoothTabIndex, notifyAllUpdateAccordingTabView);
                         if (notifyAllUpdateAccordingTabView)
-                            listTabMotor[i].NotifyForClosedIndex(currentSmoothTabIndex, CurrentSmoothTabIndex);
+                            listTabMotor[i].NotifyForClosedIndex(preSmoothTabIndex, CurrentSmoothTabIndex);
                     }
                     ++i;
                 }
@@ -585,12 +584,12 @@ namespace VelvaLin.TabSystem
         public void RemoveAllTab()
         {
             InitIfNot();
-            var num = TabCount - 1;
-            while (num >= 0)
+            var i = TabCount - 1;
+            while (i >= 0)
             {
-                var num2 = TabCount - 1 - num;
-                RemoveTab(num2);
-                --num;
+                var tabIndex = TabCount - 1 - i;
+                RemoveTab(tabIndex);
+                --i;
             }
         }
 
